@@ -9,7 +9,6 @@ using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.EnterpriseLibrary.Logging.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Logging.TraceListeners;
-using Maps.Common.Various;
 using EntLibLogEntry = Microsoft.Practices.EnterpriseLibrary.Logging.LogEntry;
 
 namespace Rendario.Applications.Perseus.ServiceLogger {
