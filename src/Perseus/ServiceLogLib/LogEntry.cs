@@ -24,7 +24,7 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
 		/// </summary>
 		/// <returns>An array containing argument followed by arguments.</returns>
 		public static object[] CombineArguments(object argument, params object[] arguments) {
-			if (argument == null || arguments.Length == 0) {
+			if (arguments == null || arguments.Length == 0) {
 				return new object[] { argument };
 			}
 			object[] result = new object[arguments.Length + 1];

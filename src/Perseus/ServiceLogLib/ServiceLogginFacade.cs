@@ -317,6 +317,7 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
 		/// <param name="message"></param>
 		/// <param name="ex"></param>
 		private static void WriteLogFailureToDebug(IServiceLogger logger, string message, Exception ex) {
+			System.Diagnostics.Debug.WriteLine(String.Format("{0}: {1}: {2}", logger.Name, message, ex));
 		}
 		#endregion
 

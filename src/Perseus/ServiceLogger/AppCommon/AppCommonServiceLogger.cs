@@ -59,7 +59,7 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
         }
 
         protected virtual string GetMessage(MethodLogEntry methodInformation) {
-            return String.Empty;
+            return String.Format("{0}({1})", methodInformation.MethodName, String.Join<object>(", ", methodInformation.Arguments));
         }
 
         public string Name { get; set; }
