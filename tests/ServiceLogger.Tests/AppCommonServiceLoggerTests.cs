@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Rendario.Applications.Perseus.ServiceLogger.Tests {
@@ -13,6 +14,24 @@ namespace Rendario.Applications.Perseus.ServiceLogger.Tests {
             string log = ReadLog(Folder, "Method");
             Assert.Contains("Information [Tests] " + GetType().FullName + ": Resize(640, 480)", log);
             Assert.Contains(": Move(, 2)", log);
+        }
+
+        [Fact]
+        public void ExceptionsOnlyFilterWritesOnlyTheException() {
+            AppLogger.EnableExceptionsOnlyFilter = true;
+            ServiceLogging.ReportServiceStart(Folder, "Filter");
+            ServiceLogging.StartSession();
+            ServiceLogging.LogInfo(this, "Run", "some info");
+            ServiceLogging.LogWarning(this, "Run", "a warning");
+            ServiceLogging.LogMethod(this, "Resize", 640, 480);
+            ServiceLogging.LogException(this, "Run", new Exception("it broke"), null);
+            ServiceLogging.ReportServiceStop();
+
+            string log = ReadLog(Folder, "Filter");
+            Assert.DoesNotContain("some info", log);
+            Assert.DoesNotContain("a warning", log);
+            Assert.DoesNotContain("Resize", log);
+            Assert.Contains("Exception caught in Run;", log);
         }
     }
 }
