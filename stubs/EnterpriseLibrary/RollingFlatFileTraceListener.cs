@@ -113,7 +113,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging.TraceListeners {
                 archive = stem + "." + sequence + extension;
             }
             File.Move(fileName, archive);
-            Open();
         }
     }
 }
