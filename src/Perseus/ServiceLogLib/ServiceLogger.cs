@@ -59,19 +59,19 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
         /// <param name="id"></param>
         /// <param name="data"></param>
         public override void TraceData(TraceEventCache eventCache, string source, TraceEventType eventType, int id, object data) {
-            EntLibLogEntry LogEntry = data as EntLibLogEntry;
-            if (LogEntry != null) {
+            EntLibLogEntry logEntry = data as EntLibLogEntry;
+            if (logEntry != null) {
                 string logFileName = this.Attributes["LogFileName"]; // "MapsService.{0:SpecModule}_{2:yyyyMMdd}.log" or the standard "Maps_{2:yyyyMMdd}.log"
 
                 // Check to see if the librarian wants to receive log entries for the newly minted log in the log folder of the project in the shared folder
-                if (LogEntry.Severity == TraceEventType.Start && 
-                        LogEntry.Categories.Contains(ServiceTraceListener.EventCategory) && 
-                        LogEntry.ExtendedProperties.ContainsKey(ProjectPathKey)) {
+                if (logEntry.Severity == TraceEventType.Start && 
+                        logEntry.Categories.Contains(ServiceTraceListener.EventCategory) && 
+                        logEntry.ExtendedProperties.ContainsKey(ProjectPathKey)) {
 
-                    string projectPath = LogEntry.ExtendedProperties[ProjectPathKey] as string;
+                    string projectPath = logEntry.ExtendedProperties[ProjectPathKey] as string;
                     if (projectPath != null) {
-                        if (LogEntry.ExtendedProperties.ContainsKey(LogNameKey)) {
-                            logNameSpec = LogEntry.ExtendedProperties[LogNameKey] as string ?? logNameSpec;
+                        if (logEntry.ExtendedProperties.ContainsKey(LogNameKey)) {
+                            logNameSpec = logEntry.ExtendedProperties[LogNameKey] as string ?? logNameSpec;
                         }
                         lock (traceLock) {
                             // Close the log and dereference everything so that everything can be started up anew
@@ -139,7 +139,7 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
                     TraceDataInternal(eventCache, source, eventType, id, data, false);
                 } 
                 // Or opportunity to close any external log file session
-                else if (LogEntry.Severity == TraceEventType.Stop && LogEntry.Categories.Contains(ServiceTraceListener.EventCategory)) {
+                else if (logEntry.Severity == TraceEventType.Stop && logEntry.Categories.Contains(ServiceTraceListener.EventCategory)) {
                     CloseLog();
                 }
                 // Default: pass data through
@@ -192,9 +192,9 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
         private void CloseLog() {
             lock (traceLock) {
                 if (trace != null) {
-                    var LogEntry = new EntLibLogEntry() { Message = "Closing Service Log.", Severity = TraceEventType.Stop };
-                    LogEntry.Categories.Add(EventCategory);
-                    TraceDataInternal(null, null, LogEntry.Severity, 0, LogEntry, forcePurge: true);
+                    var logEntry = new EntLibLogEntry() { Message = "Closing Service Log.", Severity = TraceEventType.Stop };
+                    logEntry.Categories.Add(EventCategory);
+                    TraceDataInternal(null, null, logEntry.Severity, 0, logEntry, forcePurge: true);
                     trace.Flush();
                     trace.Close();
                     trace.Dispose();
@@ -257,9 +257,9 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
                 logFilePath = logPath.TrimEnd(new char[] { '\\', '/' });
             }
             var props = new Dictionary<string, object>(2) { { ProjectPathKey, logFilePath }, { LogNameKey, logNameSpec } };
-            var LogEntry = new EntLibLogEntry() { Severity = TraceEventType.Start, ExtendedProperties = props };
-            LogEntry.Categories.Add(EventCategory);
-            Logger.Write(LogEntry);
+            var logEntry = new EntLibLogEntry() { Severity = TraceEventType.Start, ExtendedProperties = props };
+            logEntry.Categories.Add(EventCategory);
+            Logger.Write(logEntry);
         }
 
         private static string GetDefaultLogPath() {
@@ -268,9 +268,9 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
         }
 
         public static void ReportServiceStop() {
-            var LogEntry = new EntLibLogEntry() { Severity = TraceEventType.Stop };
-            LogEntry.Categories.Add(EventCategory);
-            Logger.Write(LogEntry);
+            var logEntry = new EntLibLogEntry() { Severity = TraceEventType.Stop };
+            logEntry.Categories.Add(EventCategory);
+            Logger.Write(logEntry);
         }
     }
 }
