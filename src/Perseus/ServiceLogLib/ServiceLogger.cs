@@ -87,19 +87,19 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
                                 timeStampPattern = this.Attributes["timeStampPattern"];
                             }
 
-                            RollFileExistsBehavior rollerFileExistsBehavior = RollFileExistsBehavior.Increment;
+                            RollFileExistsBehavior rollFileExistsBehavior = RollFileExistsBehavior.Increment;
                             if (this.Attributes.ContainsKey("rollFileExistsBehavior")) {
-                                rollerFileExistsBehavior = (RollFileExistsBehavior)Enum.Parse(typeof(RollFileExistsBehavior), this.Attributes["rollFileExistsBehavior"], true);
+                                rollFileExistsBehavior = (RollFileExistsBehavior)Enum.Parse(typeof(RollFileExistsBehavior), this.Attributes["rollFileExistsBehavior"], true);
                             }
 
-                            RollInterval rollerInterval = RollInterval.None;
+                            RollInterval rollInterval = RollInterval.None;
                             if (this.Attributes.ContainsKey("rollInterval")) {
-                                rollerInterval = (RollInterval)Enum.Parse(typeof(RollInterval), this.Attributes["rollInterval"], true);
+                                rollInterval = (RollInterval)Enum.Parse(typeof(RollInterval), this.Attributes["rollInterval"], true);
                             }
 
-                            string startMessage = "";
+                            string header = "";
                             if (this.Attributes.ContainsKey("header")) {
-                                startMessage = this.Attributes["header"];
+                                header = this.Attributes["header"];
                             }
 
                             string footer = "";
@@ -128,7 +128,7 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
                             var newestFile = new FileInfo(newestPath);
 
                             // Create the log object and the log file based on it
-                            trace = new RollingFlatFileTraceListener(newestFile.FullName, startMessage, footer, this.Formatter, rollSizeKB, timeStampPattern, rollerFileExistsBehavior, rollerInterval);
+                            trace = new RollingFlatFileTraceListener(newestFile.FullName, header, footer, this.Formatter, rollSizeKB, timeStampPattern, rollFileExistsBehavior, rollInterval);
 
                             // Create log file purger to keep log file on the project share to a maximum count
                             traceCounter = 0;
