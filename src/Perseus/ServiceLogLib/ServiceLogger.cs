@@ -224,13 +224,6 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
         }
 
 
-
-
-
-
-
-
-
         /// <summary>
         /// Done while logging is active, let 'Stitching Module' specify the project to log into.
         /// </summary>

@@ -345,10 +345,5 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
 			ServiceTraceListener.ReportServiceStop();
 		}
 		#endregion
-
-    }
-
-
-
-
+	}
 }
