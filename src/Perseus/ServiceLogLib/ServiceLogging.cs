@@ -92,7 +92,7 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
 		/// </summary>
 		/// <param name="sessionInfo"></param>
 		public static void StartSession(SessionLogEntry sessionInfo) {
-			StartSessionOnListners(sessionInfo);
+			StartSessionOnListeners(sessionInfo);
 
 			Enabled = true;
 		}
@@ -141,7 +141,7 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
 
 		#region Private session helpers
 
-		private static void StartSessionOnListners(SessionLogEntry sessionInfo) {
+		private static void StartSessionOnListeners(SessionLogEntry sessionInfo) {
 			foreach (IServiceLogger logger in Listeners) {
 				try {
 					if (logger.Enabled) {

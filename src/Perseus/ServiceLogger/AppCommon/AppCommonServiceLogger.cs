@@ -11,17 +11,17 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
 
         public void StartSession(SessionLogEntry sessionInfo) {
             string message = string.Format("{0} StartSession {1}", LoggingCategory, sessionInfo.Info);
-            string originator = GetOrginator(sessionInfo);
+            string originator = GetOriginator(sessionInfo);
             Maps.Logging.Log.Write(message, LogSeverity.Info, LoggingCategory, originator);
         }
 
         public void StopSession(SessionLogEntry sessionInfo) {
             string message = String.Format("End logging in {0} category", LoggingCategory);
-            string originator = GetOrginator(sessionInfo);
+            string originator = GetOriginator(sessionInfo);
             Maps.Logging.Log.Write(message, LogSeverity.Info, LoggingCategory, originator);
         }
 
-        private static string GetOrginator(LogEntry information) {
+        private static string GetOriginator(LogEntry information) {
             return information.Originator.ToString();
         }
 
@@ -31,7 +31,7 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
         public void LogWarning(InfoLogEntry warning) {
             if (EnableExceptionsOnlyFilter == false) {
                 string message = warning.MethodName + ": " + warning.Info;
-                string originator = GetOrginator(warning);
+                string originator = GetOriginator(warning);
                 Maps.Logging.Log.Write(message, LogSeverity.Warning, LoggingCategory, originator);
             }
         }
@@ -39,7 +39,7 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
         public void LogInfo(InfoLogEntry information) {
             if (EnableExceptionsOnlyFilter == false) {
                 string message = information.MethodName + ": " + information.Info;
-                string originator = GetOrginator(information);
+                string originator = GetOriginator(information);
                 Maps.Logging.Log.Write(message, LogSeverity.Info, LoggingCategory, originator);
             }
         }
@@ -47,14 +47,14 @@ namespace Rendario.Applications.Perseus.ServiceLogger {
         public void LogMethod(MethodLogEntry methodInformation) {
             if (EnableExceptionsOnlyFilter == false) {
                 string message = GetMessage(methodInformation);
-                string originator = GetOrginator(methodInformation);
+                string originator = GetOriginator(methodInformation);
                 Maps.Logging.Log.Write(message, LogSeverity.Info, LoggingCategory, originator);
             }
         }
 
         public void LogException(ExceptionLogEntry exceptionInformation) {
             string message = String.Format("Exception caught in {0};{1}", exceptionInformation.MethodName, exceptionInformation.Info);
-            string originator = GetOrginator(exceptionInformation);
+            string originator = GetOriginator(exceptionInformation);
             Maps.Logging.Log.WriteException(message, LoggingCategory, originator, exceptionInformation.Exception);
         }
 
